@@ -98,4 +98,32 @@ public class LHttpHelpTests
             Assert.Equal("{\"Name\":\"" + Chinese + "\"}", server.Body);
         }
     }
+
+    [Fact]
+    public void Post_SendsConentType()
+    {
+        using (var server = new LoopbackServer("text/plain", "ok"))
+        {
+            new LHttpHelp { ConentType = "text/xml" }.Post(server.Url, "<a/>");
+
+            Assert.Equal("text/xml", server.Headers["Content-Type"]);
+        }
+    }
+
+    [Fact]
+    public void Post2_SendsCallersContentTypeAndReadsReply()
+    {
+        using (var server = new LoopbackServer("application/json", "{\"Code\":1}"))
+        {
+            Assert.Equal("{\"Code\":1}", new LHttpHelp().Post2(server.Url, "{\"a\":1}", "application/json"));
+            Assert.Equal("application/json", server.Headers["Content-Type"]);
+            Assert.Equal("{\"a\":1}", server.Body);
+        }
+    }
+
+    [Fact]
+    public void Post2_UnreachableUrlGivesNull()
+    {
+        Assert.Null(new LHttpHelp().Post2("http://127.0.0.1:" + LoopbackServer.FreePort() + "/", "{}", "application/json"));
+    }
 }

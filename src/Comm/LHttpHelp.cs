@@ -140,11 +140,9 @@ namespace Comm
                 request.KeepAlive = KeepAlive;
             }
 
-            // The check reads ConentType but the assignment writes ContentType. Setting ConentType
-            // alone sends nothing new.
             if (null != ConentType)
             {
-                request.ContentType = ContentType;
+                request.ContentType = ConentType;
             }
 
             if (null != CookieCon)
@@ -421,8 +419,8 @@ namespace Comm
         }
 
         /// <summary>
-        /// Same as Post, except the caller's contentType is set first. AddRequest then overwrites
-        /// it whenever the ContentType property is non-null. Failure returns null here, not "".
+        /// Same as Post, except the caller's contentType is set after AddRequest, so it is the one
+        /// sent. Failure returns null here, not "".
         /// </summary>
         public string Post2(string url, string data, string contentType)
         {
@@ -437,9 +435,9 @@ namespace Comm
 
 
                 request.Method = "POST";
-                request.ContentType = contentType;  //此处是为了write时利用的；
                 request.ContentLength = data.Length;
                 AddRequest(request);
+                request.ContentType = contentType;  //此处是为了write时利用的；
 
 
                 byte[] byteArray = Encoding.ASCII.GetBytes(data); // converting for sending as bytes
