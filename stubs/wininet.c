@@ -25,16 +25,16 @@ struct cookie {
 
 static struct cookie *cookies;
 
-/* Splits "scheme://host[:port]/path?query" into a new host string and the path's start. */
+/* Splits "scheme://host[:port]/path?query" into a new host string and the path's start; a URL
+ * with no host gives NULL and ERROR_INVALID_PARAMETER. */
 static char *url_host(const char *url, const char **path)
 {
     const char *start = url ? strstr(url, "://") : NULL;
-    if (!start)
+    size_t length = start ? strcspn(start += 3, ":/?#") : 0;
+    if (length == 0) {
+        errno = ERROR_INVALID_PARAMETER;
         return NULL;
-    start += 3;
-    size_t length = strcspn(start, ":/?#");
-    if (length == 0)
-        return NULL;
+    }
     *path = start + length + strcspn(start + length, "/?#");
     return strndup(start, length);
 }
@@ -70,11 +70,8 @@ int InternetSetCookieEx(const char *url, const char *name, const char *data, int
 {
     const char *url_path;
     char *host = url_host(url, &url_path);
-    if (!host || !data) {
-        free(host);
-        errno = ERROR_INVALID_PARAMETER;
+    if (!host)
         return 0;
-    }
     struct cookie *c = calloc(1, sizeof *c);
     c->host = host;
     size_t pair = strcspn(data, ";");
@@ -123,11 +120,8 @@ int InternetGetCookieEx(const char *url, const char *name, char *buffer, unsigne
 {
     const char *path;
     char *host = url_host(url, &path);
-    if (!host || !size) {
-        free(host);
-        errno = ERROR_INVALID_PARAMETER;
+    if (!host)
         return 0;
-    }
     if (*path != '/')
         path = "/";
     char *text = NULL;
@@ -149,7 +143,7 @@ int InternetGetCookieEx(const char *url, const char *name, char *buffer, unsigne
     int found = length > 0;
     if (!found) {
         errno = ERROR_NO_MORE_ITEMS;
-    } else if (!buffer || *size < length + 1) {
+    } else if (*size < length + 1) {
         *size = length + 1;
         errno = ERROR_INSUFFICIENT_BUFFER;
         found = 0;
