@@ -100,19 +100,17 @@ int InternetSetCookieEx(const char *url, const char *name, const char *data, int
     if (!c->path)
         c->path = strdup("/");
 
-    for (struct cookie **link = &cookies; *link; link = &(*link)->next) {
+    struct cookie **link = &cookies;
+    while (*link) {
         struct cookie *old = *link;
-        if (strcasecmp(old->host, c->host) == 0 && strcmp(old->path, c->path) == 0 && strcmp(old->name, c->name) == 0) {
+        if (strcasecmp(old->host, c->host) == 0 && strcmp(old->path, c->path) == 0 && strcmp(old->name, c->name) == 0)
             drop(link);
-            break;
-        }
+        else
+            link = &old->next;
     }
-    struct cookie **tail = &cookies;
-    while (*tail)
-        tail = &(*tail)->next;
-    *tail = c;
+    *link = c;
     if (expired(c))
-        drop(tail);
+        drop(link);
     return 1;
 }
 
