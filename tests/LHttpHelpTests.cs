@@ -2,6 +2,7 @@ using System.IO;
 using System.IO.Compression;
 using System.Net;
 using System.Text;
+using System.Threading.Tasks;
 using Comm;
 using Xunit;
 
@@ -83,7 +84,9 @@ public class LHttpHelpTests
     {
         using (var server = new LoopbackServer("text/plain", "done"))
         {
-            Assert.Equal("done", new LHttpHelp().PostUrl(server.Url, "user=admin"));
+            // One call more than the two connections a host gets by default, so each call must release its own.
+            var calls = Task.Run(() => { for (int i = 0; i < 3; i++) Assert.Equal("done", new LHttpHelp().PostUrl(server.Url, "user=admin")); });
+            Assert.True(calls.Wait(10000));
             Assert.Equal("user=admin", server.Body);
             Assert.Equal("application/x-www-form-urlencoded", server.Headers["Content-Type"]);
         }
@@ -96,6 +99,7 @@ public class LHttpHelpTests
         {
             Assert.Equal("{\"Code\":1}", new LHttpHelp().GetResponseData("{\"Name\":\"" + Chinese + "\"}", server.Url));
             Assert.Equal("{\"Name\":\"" + Chinese + "\"}", server.Body);
+            Assert.Equal("application/json", server.Headers["Content-Type"]);
         }
     }
 
@@ -104,9 +108,10 @@ public class LHttpHelpTests
     {
         using (var server = new LoopbackServer("text/plain", "ok"))
         {
-            new LHttpHelp { ConentType = "text/xml" }.Post(server.Url, "<a/>");
+            new LHttpHelp { ConentType = "text/xml" }.Post(server.Url, "<a>" + Chinese + "</a>");
 
             Assert.Equal("text/xml", server.Headers["Content-Type"]);
+            Assert.Equal("<a>" + Chinese + "</a>", server.Body);
         }
     }
 
@@ -115,9 +120,9 @@ public class LHttpHelpTests
     {
         using (var server = new LoopbackServer("application/json", "{\"Code\":1}"))
         {
-            Assert.Equal("{\"Code\":1}", new LHttpHelp().Post2(server.Url, "{\"a\":1}", "application/json"));
+            Assert.Equal("{\"Code\":1}", new LHttpHelp().Post2(server.Url, "{\"a\":\"" + Chinese + "\"}", "application/json"));
             Assert.Equal("application/json", server.Headers["Content-Type"]);
-            Assert.Equal("{\"a\":1}", server.Body);
+            Assert.Equal("{\"a\":\"" + Chinese + "\"}", server.Body);
         }
     }
 

@@ -316,10 +316,9 @@ namespace Comm
                 }
 
                 #region 直接转成字节流再写入
-                // ASCII encoding turns any non-ASCII character into '?', so postData must already
-                // be URL-encoded. ContentLength is reset from the byte count because the earlier
-                // string length is only a placeholder.
-                byte[] byteArray = Encoding.ASCII.GetBytes(postData); // converting for sending as bytes
+                // ContentLength is reset from the UTF-8 byte count because the earlier string
+                // length is only a placeholder.
+                byte[] byteArray = Encoding.UTF8.GetBytes(postData); // converting for sending as bytes
                 request.ContentLength = byteArray.Length;
                 using (Stream postStream = request.GetRequestStream())  //https://msdn.microsoft.com/zh-cn/library/bb355517.aspx , 使用 using 可确保正确调用 CloseableObject 上的 Close方法；
                 {
@@ -399,14 +398,15 @@ namespace Comm
             //设置http web请求报文长度
             httpRequest.ContentLength = requestBytes.Length;
             //设置http web请求类型
-            httpRequest.ContentType = "json";
+            httpRequest.ContentType = "application/json";
+            //Header值
+            httpRequest.Headers.Set("Pragma", "no-cache");
             //创建输入流
             Stream stream = httpRequest.GetRequestStream();
             stream.Write(requestBytes, 0, requestBytes.Length);
+            stream.Close();
             //设置最大连接超时时间
             httpRequest.Timeout = 90000;
-            //Header值
-            httpRequest.Headers.Set("Pragma", "no-cache");
             HttpWebResponse WebResponse = (HttpWebResponse)httpRequest.GetResponse();
             Stream responseStream = WebResponse.GetResponseStream();
             Encoding encoding = Encoding.UTF8;
@@ -440,7 +440,7 @@ namespace Comm
                 request.ContentType = contentType;  //此处是为了write时利用的；
 
 
-                byte[] byteArray = Encoding.ASCII.GetBytes(data); // converting for sending as bytes
+                byte[] byteArray = Encoding.UTF8.GetBytes(data); // converting for sending as bytes
                 request.ContentLength = byteArray.Length;
                 using (Stream postStream = request.GetRequestStream())  //https://msdn.microsoft.com/zh-cn/library/bb355517.aspx , 使用 using 可确保正确调用 CloseableObject 上的 Close方法；
                 {
@@ -538,6 +538,8 @@ namespace Comm
 
             //6：回显服务器的响应消息
             string result = reader.ReadToEnd();
+            reader.Close();
+            response.Close();
             return result;
         }
 
