@@ -56,7 +56,7 @@ namespace CalneVel
         public static int SetCookies(string url, string cookieName, string cookieData, DateTime expiresDate)
         {
             //拼接Cookie的有效期
-            cookieData = string.Format("{0};path=/;expires={1}", cookieData, expiresDate.ToString("r"));
+            cookieData = string.Format("{0};path=/;expires={1}", cookieData, expiresDate.ToUniversalTime().ToString("r"));
             //调用api设置Cookie
             return InternetSetCookieEx(url, cookieName, cookieData, 0x40, IntPtr.Zero);
         }
