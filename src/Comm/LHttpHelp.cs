@@ -179,7 +179,7 @@ namespace Comm
         /// <summary>
         /// 下面这种有加编码的方法
         /// </summary>
-        private string GetEncoding(string html)
+        private string GetPageCharset(string html)
         {
             string matchEncoding = @"(?i)\bcharset=(?<charset>[-a-zA-Z_0-9]+)";
             string charSet = Regex.Match(html, matchEncoding).Groups["charset"].Value;
@@ -229,21 +229,21 @@ namespace Comm
                 ResponseHeaders = response.Headers;
                 Stream myResponseStream = response.GetResponseStream();
                 //检查响应的ContentType是否指定了编码，没有则使用_Encoding(构造函数中默认UTF8)
-                string contentType = response.ContentType;
+                string charset = response.ContentType;
                 // Takes everything after "charset=" to the end. For "text/html; charset=UTF-8"
                 // this gives "UTF-8"; a ContentType without a charset falls back to _Encoding.
-                if (contentType.Contains("charset="))
+                if (charset.Contains("charset="))
                 {
-                    int start = contentType.IndexOf("charset=");
-                    contentType = contentType.Remove(0, start + "charset=".Length).Trim();
+                    int start = charset.IndexOf("charset=");
+                    charset = charset.Remove(0, start + "charset=".Length).Trim();
                 }
                 else
                 {
-                    contentType = "";
+                    charset = "";
                 }
-                if (contentType == "" || contentType == null)
+                if (charset == "" || charset == null)
                 {
-                    contentType = _Encoding;  //要是responese中没有就用默认的编码；
+                    charset = _Encoding;  //要是responese中没有就用默认的编码；
                 }
 
                 if (response.ContentEncoding == "gzip")   //内容解码为gzip；
@@ -255,22 +255,22 @@ namespace Comm
                 // the page declares a different charset.
                 MemoryStream stream = new MemoryStream();   //开始获取返回值；
                 byte[] buf = new byte[1024];   //以字节流的方式获得，该方法弥补下面方式无法解压的问题，使用这种方法是为了解码；
-                int AvaliableLen = 0;
-                while ((AvaliableLen = myResponseStream.Read(buf, 0, buf.Length)) > 0)
+                int bytesRead = 0;
+                while ((bytesRead = myResponseStream.Read(buf, 0, buf.Length)) > 0)
                 {
-                    stream.Write(buf, 0, AvaliableLen);
+                    stream.Write(buf, 0, bytesRead);
                 }
                 stream.Position = 0;
                 byte[] readByte = new byte[stream.Length];
                 stream.Read(readByte, 0, readByte.Length);
-                string str = Encoding.GetEncoding(contentType).GetString(readByte);   //按照编码原本比较好使用这一句，解码，但是使用了第一行后有些页面的编码有错误需要下面一句更改编码；
-                string aa = GetEncoding(str);
+                string str = Encoding.GetEncoding(charset).GetString(readByte);   //按照编码原本比较好使用这一句，解码，但是使用了第一行后有些页面的编码有错误需要下面一句更改编码；
+                string pageCharset = GetPageCharset(str);
                 // The text is decoded once with the header or default charset, then again if the
                 // page itself names another charset. The comparison is case-sensitive, so "UTF-8"
                 // against "utf-8" also triggers a second decode, with the same result.
-                if (aa != null && aa != contentType)
+                if (pageCharset != null && pageCharset != charset)
                 {
-                    str = Encoding.GetEncoding(aa).GetString(readByte);    //根据页面中的编码更改解码方式，经测试没问题；
+                    str = Encoding.GetEncoding(pageCharset).GetString(readByte);    //根据页面中的编码更改解码方式，经测试没问题；
                 }
                 stream.Close();
                 myResponseStream.Close();
@@ -333,15 +333,15 @@ namespace Comm
                 ResponseHeaders = response.Headers;
                 Stream myResponseStream = response.GetResponseStream();
 
-                string contentType = response.ContentType;
-                if (contentType.Contains("charset="))
+                string charset = response.ContentType;
+                if (charset.Contains("charset="))
                 {
-                    int start = contentType.IndexOf("charset=");
-                    contentType = contentType.Remove(0, start + "charset=".Length).Trim();
+                    int start = charset.IndexOf("charset=");
+                    charset = charset.Remove(0, start + "charset=".Length).Trim();
                 }
-                if (contentType == "" || contentType == null)
+                if (charset == "" || charset == null)
                 {
-                    contentType = _Encoding;  //要是responese中没有就用默认的编码；
+                    charset = _Encoding;  //要是responese中没有就用默认的编码；
                 }
 
                 // A non-empty _Encoding always wins over the response header, and the constructor
@@ -349,7 +349,7 @@ namespace Comm
                 // The in-page charset check below can still change the result.
                 if (null != this._Encoding && this._Encoding != "")  //这么搞就可以手动的，人为指定编码了；
                 {
-                    contentType = _Encoding;
+                    charset = _Encoding;
                 }
 
                 if (response.ContentEncoding == "gzip")   //内容解码为gzip；
@@ -359,19 +359,19 @@ namespace Comm
 
                 MemoryStream stream = new MemoryStream();   //开始获取返回值；
                 byte[] buf = new byte[1024];   //以字节流的方式获得，该方法弥补下面方式无法解压的问题，使用这种方法是为了解码；
-                int AvaliableLen = 0;
-                while ((AvaliableLen = myResponseStream.Read(buf, 0, buf.Length)) > 0)
+                int bytesRead = 0;
+                while ((bytesRead = myResponseStream.Read(buf, 0, buf.Length)) > 0)
                 {
-                    stream.Write(buf, 0, AvaliableLen);
+                    stream.Write(buf, 0, bytesRead);
                 }
                 stream.Position = 0;
                 byte[] readByte = new byte[stream.Length];
                 stream.Read(readByte, 0, readByte.Length);
-                string str = Encoding.GetEncoding(contentType).GetString(readByte);   //按照编码原本比较好使用这一句，解码，但是使用了第一行后有些页面的编码有错误需要下面一句更改编码；
-                string aa = GetEncoding(str);
-                if (aa != null && aa != contentType)
+                string str = Encoding.GetEncoding(charset).GetString(readByte);   //按照编码原本比较好使用这一句，解码，但是使用了第一行后有些页面的编码有错误需要下面一句更改编码；
+                string pageCharset = GetPageCharset(str);
+                if (pageCharset != null && pageCharset != charset)
                 {
-                    str = Encoding.GetEncoding(aa).GetString(readByte);    //根据页面中的编码更改解码方式，经测试没问题；
+                    str = Encoding.GetEncoding(pageCharset).GetString(readByte);    //根据页面中的编码更改解码方式，经测试没问题；
                 }
                 stream.Close();
                 myResponseStream.Close();
@@ -407,10 +407,9 @@ namespace Comm
             stream.Close();
             //设置最大连接超时时间
             httpRequest.Timeout = 90000;
-            HttpWebResponse WebResponse = (HttpWebResponse)httpRequest.GetResponse();
-            Stream responseStream = WebResponse.GetResponseStream();
-            Encoding encoding = Encoding.UTF8;
-            StreamReader streamReader = new StreamReader(responseStream, encoding);
+            HttpWebResponse webResponse = (HttpWebResponse)httpRequest.GetResponse();
+            Stream responseStream = webResponse.GetResponseStream();
+            StreamReader streamReader = new StreamReader(responseStream, Encoding.UTF8);
             string strResult = streamReader.ReadToEnd();
             //释放
             responseStream.Dispose();
@@ -454,20 +453,20 @@ namespace Comm
                 ResponseHeaders = response.Headers;
                 Stream myResponseStream = response.GetResponseStream();
 
-                string _contentType = response.ContentType;
-                if (_contentType.Contains("charset="))
+                string charset = response.ContentType;
+                if (charset.Contains("charset="))
                 {
-                    int start = _contentType.IndexOf("charset=");
-                    _contentType = _contentType.Remove(0, start + "charset=".Length).Trim();
+                    int start = charset.IndexOf("charset=");
+                    charset = charset.Remove(0, start + "charset=".Length).Trim();
                 }
-                if (_contentType == "" || _contentType == null)
+                if (charset == "" || charset == null)
                 {
-                    _contentType = _Encoding;  //要是responese中没有就用默认的编码；
+                    charset = _Encoding;  //要是responese中没有就用默认的编码；
                 }
 
                 if (null != this._Encoding && this._Encoding != "")  //这么搞就可以手动的，人为指定编码了；
                 {
-                    _contentType = _Encoding;
+                    charset = _Encoding;
                 }
 
                 if (response.ContentEncoding == "gzip")   //内容解码为gzip；
@@ -477,19 +476,19 @@ namespace Comm
 
                 MemoryStream stream = new MemoryStream();   //开始获取返回值；
                 byte[] buf = new byte[1024];   //以字节流的方式获得，该方法弥补下面方式无法解压的问题，使用这种方法是为了解码；
-                int AvaliableLen = 0;
-                while ((AvaliableLen = myResponseStream.Read(buf, 0, buf.Length)) > 0)
+                int bytesRead = 0;
+                while ((bytesRead = myResponseStream.Read(buf, 0, buf.Length)) > 0)
                 {
-                    stream.Write(buf, 0, AvaliableLen);
+                    stream.Write(buf, 0, bytesRead);
                 }
                 stream.Position = 0;
                 byte[] readByte = new byte[stream.Length];
                 stream.Read(readByte, 0, readByte.Length);
-                string str = Encoding.GetEncoding(_contentType).GetString(readByte);   //按照编码原本比较好使用这一句，解码，但是使用了第一行后有些页面的编码有错误需要下面一句更改编码；
-                string aa = GetEncoding(str);
-                if (aa != null && aa != _contentType)
+                string str = Encoding.GetEncoding(charset).GetString(readByte);   //按照编码原本比较好使用这一句，解码，但是使用了第一行后有些页面的编码有错误需要下面一句更改编码；
+                string pageCharset = GetPageCharset(str);
+                if (pageCharset != null && pageCharset != charset)
                 {
-                    str = Encoding.GetEncoding(aa).GetString(readByte);    //根据页面中的编码更改解码方式，经测试没问题；
+                    str = Encoding.GetEncoding(pageCharset).GetString(readByte);    //根据页面中的编码更改解码方式，经测试没问题；
                 }
                 stream.Close();
                 myResponseStream.Close();
