@@ -68,13 +68,13 @@ namespace CalneVel
         public static string GetErrMsg()
         {
 
-            Int32 res = Marshal.GetLastWin32Error();
-            IntPtr tt = new IntPtr(0);
-            String cc = null;
+            Int32 errorCode = Marshal.GetLastWin32Error();
+            IntPtr none = IntPtr.Zero;
+            String message = null;
             // Flags 0x1300 let the system allocate the message text. The result is null if no
             // message exists.
-            CookieHelper.FormatMessage(0x1300, ref tt, res, 0, ref cc, 255, ref tt);
-            return cc;
+            CookieHelper.FormatMessage(0x1300, ref none, errorCode, 0, ref message, 255, ref none);
+            return message;
         }
 
 
