@@ -529,7 +529,6 @@ namespace Comm
             System.Security.Cryptography.CryptoStream cs = new System.Security.Cryptography.CryptoStream(ms, des.CreateDecryptor(), System.Security.Cryptography.CryptoStreamMode.Write);
             cs.Write(inputByteArray, 0, inputByteArray.Length);
             cs.FlushFinalBlock();
-            System.Text.StringBuilder ret = new System.Text.StringBuilder();
             return System.Text.Encoding.Default.GetString(ms.ToArray());
         }
         public static string DecryptDES(string pToDecrypt)
@@ -576,22 +575,22 @@ namespace Comm
                 byte[] buffer = Encoding.UTF8.GetBytes(content);
                 rsa.FromXmlString(Key);
                 int bufferSize = (rsa.KeySize / 8) - 11;
-                byte[] Buffer = new byte[bufferSize];
+                byte[] block = new byte[bufferSize];
                 using (MemoryStream msInput = new MemoryStream(buffer))
                 {
                     using (MemoryStream msOutput = new MemoryStream())
                     {
                         while (true)
                         {
-                            int readSize = msInput.Read(Buffer, 0, bufferSize);
+                            int readSize = msInput.Read(block, 0, bufferSize);
                             if (readSize <= 0)
                             {
                                 break;
                             }
-                            byte[] temp1 = new byte[readSize];
-                            Array.Copy(Buffer, 0, temp1, 0, readSize);
-                            byte[] temp2 = rsa.Encrypt(temp1, false);
-                            msOutput.Write(temp2, 0, temp2.Length);
+                            byte[] chunk = new byte[readSize];
+                            Array.Copy(block, 0, chunk, 0, readSize);
+                            byte[] encrypted = rsa.Encrypt(chunk, false);
+                            msOutput.Write(encrypted, 0, encrypted.Length);
                         }
                         return Convert.ToBase64String(msOutput.ToArray());
                     }
@@ -613,22 +612,22 @@ namespace Comm
                 byte[] buffer = Convert.FromBase64String(content);
                 rsa.FromXmlString(Key);
                 int bufferSize = (rsa.KeySize / 8);
-                byte[] Buffer = new byte[bufferSize];
+                byte[] block = new byte[bufferSize];
                 using (MemoryStream msInput = new MemoryStream(buffer))
                 {
                     using (MemoryStream msOutput = new MemoryStream())
                     {
                         while (true)
                         {
-                            int readSize = msInput.Read(Buffer, 0, bufferSize);
+                            int readSize = msInput.Read(block, 0, bufferSize);
                             if (readSize <= 0)
                             {
                                 break;
                             }
-                            byte[] temp1 = new byte[readSize];
-                            Array.Copy(Buffer, 0, temp1, 0, readSize);
-                            byte[] temp2 = rsa.Decrypt(temp1, false);
-                            msOutput.Write(temp2, 0, temp2.Length);
+                            byte[] chunk = new byte[readSize];
+                            Array.Copy(block, 0, chunk, 0, readSize);
+                            byte[] decrypted = rsa.Decrypt(chunk, false);
+                            msOutput.Write(decrypted, 0, decrypted.Length);
                         }
                         return Encoding.UTF8.GetString(msOutput.ToArray());
                     }
@@ -673,8 +672,7 @@ namespace Comm
             try
             {
                 DESCryptoServiceProvider des = new DESCryptoServiceProvider();
-                int len;
-                len = data.Length / 2;
+                int len = data.Length / 2;
                 byte[] inputByteArray = new byte[len];
                 int x, i;
                 for (x = 0; x < len; x++)
@@ -705,8 +703,7 @@ namespace Comm
         public static string Base64ToString(string base64)
         {
             byte[] outputb = Convert.FromBase64String(base64);
-            string orgStr = Encoding.UTF8.GetString(outputb);
-            return orgStr;
+            return Encoding.UTF8.GetString(outputb);
         }
 
         /// <summary>
@@ -716,10 +713,8 @@ namespace Comm
         /// <returns></returns>
         public static string StringToBase64(string str)
         {
-            System.Text.Encoding encode = System.Text.Encoding.UTF8;
-            byte[] bytes = encode.GetBytes(str);
-            string base64 = Convert.ToBase64String(bytes, 0, bytes.Length);
-            return base64;
+            byte[] bytes = Encoding.UTF8.GetBytes(str);
+            return Convert.ToBase64String(bytes, 0, bytes.Length);
         }
 
         /// <summary>
@@ -744,13 +739,13 @@ namespace Comm
         /// <returns></returns>
         public static string GetBase64ToStr_jx(string str)
         {
-            string s1 = null;
+            string result = null;
             int count = 0;
             while (true)
             {
                 try
                 {
-                    s1 = EncryptHelp.Base64ToString(str);
+                    result = EncryptHelp.Base64ToString(str);
                 }
                 catch
                 {
@@ -764,7 +759,7 @@ namespace Comm
                 }
                 break;
             }
-            return s1;
+            return result;
         }
     }
 
@@ -789,9 +784,7 @@ namespace Comm
             {
                 JsonSerializer serializer = new JsonSerializer();
                 StringReader sr = new StringReader(json);
-                object o = serializer.Deserialize(new JsonTextReader(sr), typeof(T));
-                T t = o as T;
-                return t;
+                return serializer.Deserialize(new JsonTextReader(sr), typeof(T)) as T;
             }
             catch
             {
