@@ -25,8 +25,8 @@ namespace Comm
                 {
                     foreach (var item in typeof(T).GetProperties())
                     {
-                        var dd = typeof(T).GetProperty(item.Name);
-                        res += "&" + typeof(T).ToString() + "[" + i + "][" + item.Name + "]=" + dd.GetValue(al[i], null);
+                        var property = typeof(T).GetProperty(item.Name);
+                        res += "&" + typeof(T).ToString() + "[" + i + "][" + item.Name + "]=" + property.GetValue(al[i], null);
                     }
                 }
             }
